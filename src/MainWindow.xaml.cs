@@ -66,13 +66,18 @@ namespace Skyrim_Alchemy_By_Belnoto
         }
 
         /// <summary>
-        /// Fills the four effect boxes and the two combo grids for the chosen ingredient. Setting
-        /// the effect boxes also raises their TextChanged handlers, which fill the SimilarBox
-        /// lists.
+        /// Fills the four effect boxes and the two combo grids for the chosen ingredient. Each
+        /// effect box is emptied before it is set, so its TextChanged handler, which fills the
+        /// SimilarBox list, runs on every choice, even when the next ingredient has the same text
+        /// in that slot.
         /// </summary>
         private void ingredientComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             int ingID = Convert.ToInt32(this.ingredientComboBox.SelectedValue);
+            this.effect1CnTextBox.Text = "";
+            this.effect2CnTextBox.Text = "";
+            this.effect3CnTextBox.Text = "";
+            this.effect4CnTextBox.Text = "";
             // Ingredient ID n is read from row n-1, the same positional rule as eID_to_number.
             this.effect1CnTextBox.Text = tES5DataSet.Tables["Ingredient"].Rows[ingID - 1]["Effect1Cn"].ToString();
             this.effect2CnTextBox.Text = tES5DataSet.Tables["Ingredient"].Rows[ingID - 1]["Effect2Cn"].ToString();
@@ -178,7 +183,7 @@ namespace Skyrim_Alchemy_By_Belnoto
         }
 
         /// <summary>
-        /// Runs whenever the first effect box changes, which happens when an ingredient is chosen.
+        /// Runs whenever the first effect box changes, which happens on every ingredient choice.
         /// It lists other ingredients that share that effect.
         /// </summary>
         private void effect1CnTextBox_TextChanged(object sender, TextChangedEventArgs e)
@@ -302,7 +307,7 @@ namespace Skyrim_Alchemy_By_Belnoto
             // Count columns and the index use 3, and the console code uses 5.
             this.nameCnColumn.Width = 7.5 * this.slider1.Value;
             this.nameEnColumn.Width = 8 * this.slider1.Value;
-            this.effect1CnColumn.Width = 6.5 * this.slider1.Value;
+            this.effect1CnColumn.Width = 8.5 * this.slider1.Value;
             this.effect2CnColumn.Width = 8.5 * this.slider1.Value;
             this.effect3CnColumn.Width = 8.5 * this.slider1.Value;
             this.effect4CnColumn.Width = 8.5 * this.slider1.Value;
