@@ -276,11 +276,13 @@ namespace Skyrim_Alchemy_By_Belnoto
 
         /// <summary>
         /// Keeps the combo box in step when a row is picked in the full table. This in turn fills
-        /// the query tab for that ingredient.
+        /// the query tab for that ingredient. A cleared selection (Ctrl+click on the chosen row)
+        /// leaves the combo box as it is.
         /// </summary>
         private void ingredientDataGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            this.ingredientComboBox.SelectedItem = this.ingredientDataGrid.SelectedItem;
+            if (this.ingredientDataGrid.SelectedItem != null)
+                this.ingredientComboBox.SelectedItem = this.ingredientDataGrid.SelectedItem;
         }
 
         /// <summary>
