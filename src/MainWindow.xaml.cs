@@ -88,10 +88,9 @@ namespace Skyrim_Alchemy_By_Belnoto
             // box, so no further selection change follows and the two handlers do not loop.
             this.ingredientDataGrid.SelectedItem = this.ingredientComboBox.SelectedItem;
 
-            DataTable combo2selecteddataTable = new DataTable();
             // Clone copies only the schema. The grid gets a fresh empty table, so results from the
             // previous selection are dropped.
-            combo2selecteddataTable = tES5DataSet.Tables["combo2"].Clone();
+            DataTable combo2selecteddataTable = tES5DataSet.Tables["combo2"].Clone();
             this.combo2selecteddataGrid0.DataContext = combo2selecteddataTable;
             foreach (DataRow drow in tES5DataSet.Tables["combo2"].Rows)
             {
@@ -106,8 +105,7 @@ namespace Skyrim_Alchemy_By_Belnoto
                 }
             }
 
-            DataTable combo3selecteddataTable = new DataTable();
-            combo3selecteddataTable = tES5DataSet.Tables["combo3"].Clone();
+            DataTable combo3selecteddataTable = tES5DataSet.Tables["combo3"].Clone();
             this.combo3selecteddataGrid0.DataContext = combo3selecteddataTable;
             foreach (DataRow drow in tES5DataSet.Tables["combo3"].Rows)
             {
@@ -147,8 +145,7 @@ namespace Skyrim_Alchemy_By_Belnoto
                 }
             }
 
-            DataTable combo2selecteddataTable = new DataTable();
-            combo2selecteddataTable = tES5DataSet.Tables["combo2"].Clone();
+            DataTable combo2selecteddataTable = tES5DataSet.Tables["combo2"].Clone();
             this.combo2selecteddataGrid.DataContext = combo2selecteddataTable;
             foreach (DataRow drow in tES5DataSet.Tables["combo2"].Rows)
             {
@@ -163,8 +160,7 @@ namespace Skyrim_Alchemy_By_Belnoto
                 }
             }
 
-            DataTable combo3selecteddataTable = new DataTable();
-            combo3selecteddataTable = tES5DataSet.Tables["combo3"].Clone();
+            DataTable combo3selecteddataTable = tES5DataSet.Tables["combo3"].Clone();
             this.combo3selecteddataGrid.DataContext = combo3selecteddataTable;
             foreach (DataRow drow in tES5DataSet.Tables["combo3"].Rows)
             {
