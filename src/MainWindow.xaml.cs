@@ -133,11 +133,11 @@ namespace Skyrim_Alchemy_By_Belnoto
             string selectedEID = this.effectComboBox.SelectedValue.ToString();
             foreach (DataRow drow in tES5DataSet.Tables["Ingredient"].Rows)
             {
-                string aa = drow["Effect1ID"].ToString();
-                string b = drow["Effect2ID"].ToString();
-                string c = drow["Effect3ID"].ToString();
-                string d = drow["Effect4ID"].ToString();
-                if (aa == selectedEID || b == selectedEID || c == selectedEID || d == selectedEID)
+                string eid1 = drow["Effect1ID"].ToString();
+                string eid2 = drow["Effect2ID"].ToString();
+                string eid3 = drow["Effect3ID"].ToString();
+                string eid4 = drow["Effect4ID"].ToString();
+                if (eid1 == selectedEID || eid2 == selectedEID || eid3 == selectedEID || eid4 == selectedEID)
                 {
                     // Appends one line per ingredient, in table order, as "Chinese name  (English
                     // name)".
@@ -149,12 +149,12 @@ namespace Skyrim_Alchemy_By_Belnoto
             this.combo2selecteddataGrid.DataContext = combo2selecteddataTable;
             foreach (DataRow drow in tES5DataSet.Tables["combo2"].Rows)
             {
-                string aa = Convert.ToString(drow["EID1"]);
-                string b = Convert.ToString(drow["EID2"]);
-                string c = Convert.ToString(drow["EID3"]);
-                string d = Convert.ToString(drow["EID4"]);
+                string eid1 = Convert.ToString(drow["EID1"]);
+                string eid2 = Convert.ToString(drow["EID2"]);
+                string eid3 = Convert.ToString(drow["EID3"]);
+                string eid4 = Convert.ToString(drow["EID4"]);
                 // A pair can have up to four resulting effects, EID1 to EID4.
-                if (selectedEID == aa || selectedEID == b || selectedEID == c || selectedEID == d)
+                if (selectedEID == eid1 || selectedEID == eid2 || selectedEID == eid3 || selectedEID == eid4)
                 {
                     combo2selecteddataTable.Rows.Add(drow.ItemArray);
                 }
@@ -164,14 +164,14 @@ namespace Skyrim_Alchemy_By_Belnoto
             this.combo3selecteddataGrid.DataContext = combo3selecteddataTable;
             foreach (DataRow drow in tES5DataSet.Tables["combo3"].Rows)
             {
-                string aa = Convert.ToString(drow["EID1"]);
-                string b = Convert.ToString(drow["EID2"]);
-                string c = Convert.ToString(drow["EID3"]);
-                string d = Convert.ToString(drow["EID4"]);
+                string eid1 = Convert.ToString(drow["EID1"]);
+                string eid2 = Convert.ToString(drow["EID2"]);
+                string eid3 = Convert.ToString(drow["EID3"]);
+                string eid4 = Convert.ToString(drow["EID4"]);
                 // A triple can have up to five resulting effects, so it has one more column than a
                 // pair.
-                string ee = Convert.ToString(drow["EID5"]);
-                if (selectedEID == aa || selectedEID == b || selectedEID == c || selectedEID == d || selectedEID == ee)
+                string eid5 = Convert.ToString(drow["EID5"]);
+                if (selectedEID == eid1 || selectedEID == eid2 || selectedEID == eid3 || selectedEID == eid4 || selectedEID == eid5)
                 {
                     combo3selecteddataTable.Rows.Add(drow.ItemArray);
                 }
@@ -191,12 +191,12 @@ namespace Skyrim_Alchemy_By_Belnoto
             string eid = tES5DataSet.Tables["Ingredient"].Rows[ingredientID - 1]["Effect1ID"].ToString();
             foreach (DataRow drow in tES5DataSet.Tables["Ingredient"].Rows)
             {
-                string aid = drow["Effect1ID"].ToString();
-                string b = drow["Effect2ID"].ToString();
-                string c = drow["Effect3ID"].ToString();
-                string d = drow["Effect4ID"].ToString();
+                string eid1 = drow["Effect1ID"].ToString();
+                string eid2 = drow["Effect2ID"].ToString();
+                string eid3 = drow["Effect3ID"].ToString();
+                string eid4 = drow["Effect4ID"].ToString();
                 // The shared effect may sit in any of the four slots of the other ingredient.
-                if (aid == eid || b == eid || c == eid || d == eid)
+                if (eid1 == eid || eid2 == eid || eid3 == eid || eid4 == eid)
                 {
                     // Leaves the chosen ingredient out of its own list.
                     if (Convert.ToInt32(drow["ID"]) != ingredientID)
@@ -214,11 +214,11 @@ namespace Skyrim_Alchemy_By_Belnoto
             string eid = tES5DataSet.Tables["Ingredient"].Rows[ingredientID - 1]["Effect2ID"].ToString();
             foreach (DataRow drow in tES5DataSet.Tables["Ingredient"].Rows)
             {
-                string aid = drow["Effect1ID"].ToString();
-                string b = drow["Effect2ID"].ToString();
-                string c = drow["Effect3ID"].ToString();
-                string d = drow["Effect4ID"].ToString();
-                if (aid == eid || b == eid || c == eid || d == eid)
+                string eid1 = drow["Effect1ID"].ToString();
+                string eid2 = drow["Effect2ID"].ToString();
+                string eid3 = drow["Effect3ID"].ToString();
+                string eid4 = drow["Effect4ID"].ToString();
+                if (eid1 == eid || eid2 == eid || eid3 == eid || eid4 == eid)
                 {
                     if (Convert.ToInt32(drow["ID"]) != ingredientID)
                     {
@@ -235,11 +235,11 @@ namespace Skyrim_Alchemy_By_Belnoto
             string eid = tES5DataSet.Tables["Ingredient"].Rows[ingredientID - 1]["Effect3ID"].ToString();
             foreach (DataRow drow in tES5DataSet.Tables["Ingredient"].Rows)
             {
-                string aid = drow["Effect1ID"].ToString();
-                string b = drow["Effect2ID"].ToString();
-                string c = drow["Effect3ID"].ToString();
-                string d = drow["Effect4ID"].ToString();
-                if (aid == eid || b == eid || c == eid || d == eid)
+                string eid1 = drow["Effect1ID"].ToString();
+                string eid2 = drow["Effect2ID"].ToString();
+                string eid3 = drow["Effect3ID"].ToString();
+                string eid4 = drow["Effect4ID"].ToString();
+                if (eid1 == eid || eid2 == eid || eid3 == eid || eid4 == eid)
                 {
                     if (Convert.ToInt32(drow["ID"]) != ingredientID)
                     {
@@ -256,11 +256,11 @@ namespace Skyrim_Alchemy_By_Belnoto
             string eid = tES5DataSet.Tables["Ingredient"].Rows[ingredientID - 1]["Effect4ID"].ToString();
             foreach (DataRow drow in tES5DataSet.Tables["Ingredient"].Rows)
             {
-                string aid = drow["Effect1ID"].ToString();
-                string b = drow["Effect2ID"].ToString();
-                string c = drow["Effect3ID"].ToString();
-                string d = drow["Effect4ID"].ToString();
-                if (aid == eid || b == eid || c == eid || d == eid)
+                string eid1 = drow["Effect1ID"].ToString();
+                string eid2 = drow["Effect2ID"].ToString();
+                string eid3 = drow["Effect3ID"].ToString();
+                string eid4 = drow["Effect4ID"].ToString();
+                if (eid1 == eid || eid2 == eid || eid3 == eid || eid4 == eid)
                 {
                     if (Convert.ToInt32(drow["ID"]) != ingredientID)
                     {
