@@ -42,11 +42,10 @@ namespace Skyrim_Alchemy_By_Belnoto
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            Assembly _assembly = Assembly.GetExecutingAssembly();
             // The manifest name is the default namespace followed by the file name. Renaming the
             // file or changing the namespace makes this stream null.
-            Stream _dataStreamxsd = _assembly.GetManifestResourceStream("Skyrim_Alchemy_By_Belnoto.TES5data2.2.xml");
-            tES5DataSet.ReadXml(_dataStreamxsd);
+            Stream dataStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("Skyrim_Alchemy_By_Belnoto.TES5data2.2.xml");
+            tES5DataSet.ReadXml(dataStream);
 
             // Each grid and combo box binds ItemsSource to "{Binding}", so setting DataContext to
             // a table is enough to fill it.
